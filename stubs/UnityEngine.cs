@@ -222,7 +222,8 @@ namespace UnityEngine {
 
 		public static void Register(string level, Action build) => builders[level] = build;
 
-		// Clears the scene, builds the level and wakes its scripts once all its objects are there.
+		// Clears the scene, builds the level and wakes its scripts once all its objects are there, then
+		// starts them, so the level's first frame is seen as Unity draws it.
 		public static void Load(string level) {
 			pendingLevel = null;
 			scene.Clear();
@@ -230,7 +231,9 @@ namespace UnityEngine {
 			touching.Clear();
 			Level = level;
 			builders[level]();
-			foreach (MonoBehaviour script in Components<MonoBehaviour>(scene)) Call(script, "Awake");
+			List<MonoBehaviour> scripts = Components<MonoBehaviour>(scene);
+			foreach (MonoBehaviour script in scripts) Call(script, "Awake");
+			Begin(scripts);
 		}
 
 		// Keeps an object and its children out of the scene, as a prefab is.
@@ -251,10 +254,7 @@ namespace UnityEngine {
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			List<MonoBehaviour> scripts = Components<MonoBehaviour>(scene);
-			foreach (MonoBehaviour script in scripts.Where(s => !s.started)) {
-				script.started = true;
-				Call(script, "Start");
-			}
+			Begin(scripts);
 			foreach (MonoBehaviour script in scripts.Where(s => s.started)) Call(script, "Update");
 			foreach (Routine routine in routines.ToList()) {
 				if (Time.time >= routine.resumeAt) Resume(routine);
@@ -262,6 +262,14 @@ namespace UnityEngine {
 			MoveBodies();
 			Input.mouseDown = false;
 			if (pendingLevel != null) Load(pendingLevel);
+		}
+
+		// Start runs once, before the script's first Update.
+		static void Begin(List<MonoBehaviour> scripts) {
+			foreach (MonoBehaviour script in scripts.Where(s => !s.started)) {
+				script.started = true;
+				Call(script, "Start");
+			}
 		}
 
 		static void MoveBodies() {

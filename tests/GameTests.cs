@@ -62,7 +62,6 @@ public class GameTests {
 		GameController.shot = 4;
 		Engine.Load("Game");
 		Assert.Equal(0, GameController.shot);
-		Engine.Step(Frame);
 		GameObject[] balls = Balls();
 		Assert.Equal(new[] { "-120 70", "0 70", "120 70", "-120 -70", "0 -70", "120 -70", "-120 -210", "0 -210", "120 -210" },
 			balls.Select(b => b.transform.position.x + " " + b.transform.position.y));
@@ -88,7 +87,6 @@ public class GameTests {
 	[Fact]
 	public void BallsSpinOnlyWhileTheTimerRuns() {
 		Engine.Load("Game");
-		Engine.Step(Frame);
 		Transform ball = Balls()[0].transform;
 		float angle = ball.angle;
 		Engine.Wait(2.9f, Frame);
@@ -151,7 +149,6 @@ public class GameTests {
 		Assert.Empty(Balls());
 		Engine.Step(Frame);
 		Assert.Equal("GameOver", Engine.Level);
-		Engine.Step(Frame);
 		Assert.Equal(GameController.time.ToString("0.00"), Text("time"));
 		Assert.Equal("1", Text("shot"));
 	}
@@ -161,7 +158,6 @@ public class GameTests {
 		GameController.time = 42.37f;
 		GameController.shot = 6;
 		Engine.Load("GameOver");
-		Engine.Step(Frame);
 		Assert.Equal(new[] { "42.37", "6", "42.37 + 6 x 5", "72.37" }, new[] { "time", "shot", "siki", "sum" }.Select(Text));
 		Assert.Equal("00000072.37|99999999|99999999|99999999|99999999", PlayerPrefs.GetString("HighScores"));
 		Assert.NotNull(GameObject.Find("new"));
@@ -181,7 +177,6 @@ public class GameTests {
 		GameController.time = time;
 		GameController.shot = 0;
 		Engine.Load("GameOver");
-		Engine.Step(Frame);
 		string[] scores = PlayerPrefs.GetString("HighScores").Split('|');
 		Assert.Equal(scores.OrderBy(s => s, StringComparer.Ordinal), scores);
 		Assert.Equal(rank != null, scores.Contains(string.Format("{0:00000000.00}", time)));
@@ -194,7 +189,6 @@ public class GameTests {
 	public void RankingShowsTheStoredScores() {
 		PlayerPrefs.SetString("HighScores", "00000031.10|00000054.28|99999999|99999999|99999999");
 		Engine.Load("Ranking");
-		Engine.Step(Frame);
 		Assert.Equal(new[] { "31.10", "54.28", "--.--", "--.--", "--.--" }, Enumerable.Range(1, 5).Select(i => Text("ScoreNum" + i)));
 	}
 }
