@@ -255,7 +255,7 @@ namespace UnityEngine {
 			Time.time += Time.deltaTime;
 			List<MonoBehaviour> scripts = Components<MonoBehaviour>(scene);
 			Begin(scripts);
-			foreach (MonoBehaviour script in scripts.Where(s => s.started)) Call(script, "Update");
+			foreach (MonoBehaviour script in scripts) Call(script, "Update");
 			foreach (Routine routine in routines.ToList()) {
 				if (Time.time >= routine.resumeAt) Resume(routine);
 			}
