@@ -122,12 +122,12 @@ public class GameController : MonoBehaviour {
 			if (Physics.Raycast(ray, out hit, 10000)) {
                 // Tapped Ball
 				if ((hit.transform.gameObject.tag == "Ball") && timer_start){
-					// The force direction comes from the world position of the ball's
-					// "BallDirection" child, which turns with the ball. Every tap counts as one
+					// The force direction comes from the offset of the ball's "BallDirection"
+					// child from the ball, which turns with the ball. Every tap counts as one
 					// shot.
 					foreach (Transform tr in hit.transform) {
     					if (tr.gameObject.name == "BallDirection") {
-    						hit.rigidbody.AddForce(tr.gameObject.transform.position * 20);
+    						hit.rigidbody.AddForce((tr.gameObject.transform.position - hit.transform.position) * 20);
 							shot++;
 							shotGameObject.GetComponent<exSpriteFont>().text = string.Empty+shot;
 						}

@@ -105,8 +105,10 @@ public class GameTests {
 	public void TappingABallShootsItAlongItsArrow() {
 		StartRound();
 		GameObject ball = Balls()[4];
-		Vector3 arrow = ball.transform.Cast<Transform>().Single().position;
+		// The middle ball stands at 0 -70, off the world's origin, so a force from the arrow's
+		// world position would not follow the arrow.
 		Vector3 start = ball.transform.position;
+		Vector3 arrow = ball.transform.Cast<Transform>().Single().position - start;
 		Click(ball);
 		Assert.Equal("1", Text("Shot"));
 		Vector3 moved = ball.transform.position - start;
