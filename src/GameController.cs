@@ -87,13 +87,13 @@ public class GameController : MonoBehaviour {
 
 
         // Input is ignored until the countdown sets timer_start.
-        StartCoroutine(CountDwon());
+        StartCoroutine(CountDown());
     }
 
     /// <summary>
     /// Three one-second steps, shown as 3, 2, 1. The starting "3" comes from the scene.
     /// </summary>
-    public virtual IEnumerator CountDwon() {
+    public virtual IEnumerator CountDown() {
         
         // Count Down Event   Before 3 Second
         
