@@ -129,7 +129,7 @@ public class GameController : MonoBehaviour {
     					if (tr.gameObject.name == "BallDirection") {
     						hit.rigidbody.AddForce((tr.gameObject.transform.position - hit.transform.position) * 20);
 							shot++;
-							shotGameObject.GetComponent<exSpriteFont>().text = string.Empty+shot;
+							shotGameObject.GetComponent<exSpriteFont>().text = shot.ToString();
 						}
 					}
 				}

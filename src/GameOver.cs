@@ -22,14 +22,14 @@ public class GameOver : MonoBehaviour {
         int shot = GameController.shot;
         // Lower is better. Each shot costs 5 seconds, so 42.37 s with 6 shots gives 72.37.
         float sum = timer + ( shot * 5 );
-		GameObject.Find("time").GetComponent<exSpriteFont>().text = string.Empty+string.Format("{0:0.00}",timer);
-		GameObject.Find("shot").GetComponent<exSpriteFont>().text = string.Empty+shot;
+		GameObject.Find("time").GetComponent<exSpriteFont>().text = string.Format("{0:0.00}",timer);
+		GameObject.Find("shot").GetComponent<exSpriteFont>().text = shot.ToString();
         GameObject.Find("siki").GetComponent<exSpriteFont>().text = string.Format("{0:0.00}",timer)+" + "+shot+" x 5";
         GameObject.Find("sum").GetComponent<exSpriteFont>().text = string.Format("{0:0.00}",sum);
         
         // The score must be saved first, because CheckNewRanking looks for it in the stored list.
-        SaveHighScore(string.Empty+sum,5);       // HighScoreを更新
-        CheckNewRanking(string.Empty+sum,5);       // NewRankingを更新
+        SaveHighScore(sum.ToString(),5);       // HighScoreを更新
+        CheckNewRanking(sum.ToString(),5);       // NewRankingを更新
     }
 
     public virtual void Update () {}
@@ -42,7 +42,7 @@ public class GameOver : MonoBehaviour {
         string key="HighScores";
         if (PlayerPrefs.HasKey (key)) {            // Ready connected to PlayerPrefs
             // The stored string is split on "|", so the entry count matches whatever was saved.
-            newArray = PlayerPrefs.GetString(key).Split("|"[0]);
+            newArray = PlayerPrefs.GetString(key).Split('|');
         } else {
             for (int i=0; i<= highScoreSize -1; i++){
                 // The placeholder "99999999" sorts after any real padded score, so empty slots
@@ -71,7 +71,7 @@ public class GameOver : MonoBehaviour {
         UnityScript.Lang.Array newArray = new UnityScript.Lang.Array(highScoreSize);  // Get new Array "HighScore"
         string key="HighScores";
         if (PlayerPrefs.HasKey (key)) {       // Ready connected to PlayerPrefs
-            newArray = PlayerPrefs.GetString(key).Split("|"[0]);
+            newArray = PlayerPrefs.GetString(key).Split('|');
         } else {
             for (int j=0; j<= highScoreSize -1; j++){
                 newArray[j] = "99999999";          // 0000.00のとき、最も下のランキングにするため

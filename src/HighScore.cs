@@ -9,7 +9,7 @@ public class HighScore : MonoBehaviour {
         string key="HighScores";
         GameObject setscore;
         if (PlayerPrefs.HasKey (key)) {
-            newArray = PlayerPrefs.GetString(key).Split("|"[0]);
+            newArray = PlayerPrefs.GetString(key).Split('|');
         } else {
             for (int i=0; i<= highScoreSize -1; i++){
                 newArray[i] = "99999999";   // 0000.00のとき、最も下のランキングにするため
