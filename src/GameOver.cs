@@ -78,10 +78,10 @@ public class GameOver : MonoBehaviour {
             }
         }
         for (int i=1; i<=highScoreSize; i++){
-            var intCheckRanking = string.Format("{0:0.00}",System.Convert.ToDouble(newArray[i-1]));
+            string str_rankScore = string.Format("{0:0.00}",System.Convert.ToDouble(newArray[i-1]));
             // If several entries match, the loop keeps going and the last matching rank is the one
             // shown.
-            if (intCheckRanking == str_newScore){
+            if (str_rankScore == str_newScore){
                 GameObject st_sum = GameObject.Find("sum");
                 st_sum.GetComponent<exSpriteFont>().topColor=new Color(1.0f ,0.0f ,0.0f ,1.0f);
                 st_sum.GetComponent<exSpriteFont>().botColor=new Color(1.0f ,0.0f ,0.0f ,1.0f);
