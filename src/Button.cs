@@ -12,9 +12,8 @@ public class Button : MonoBehaviour {
         // Scene buttons are told apart only by GameObject name, so renaming one in a scene breaks
         // its action.
         if (Input.GetMouseButtonDown(0)) {
-            Ray ray = new Ray();
-            RaycastHit hit = new RaycastHit();
-            ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit hit;
             // Only colliders within 10000 units of the camera can be tapped.
             if (Physics.Raycast(ray, out hit, 10000)) {
 				string name = hit.collider.gameObject.name;
