@@ -116,9 +116,8 @@ public class GameController : MonoBehaviour {
 
     void Update () {
         if (Input.GetMouseButtonDown(0)) {
-			Ray ray = new Ray();
-			RaycastHit hit = new RaycastHit();
-			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			RaycastHit hit;
 			if (Physics.Raycast(ray, out hit, 10000)) {
                 // Tapped Ball
 				if ((hit.transform.gameObject.tag == "Ball") && timer_start){
@@ -127,7 +126,7 @@ public class GameController : MonoBehaviour {
 					// shot.
 					foreach (Transform tr in hit.transform) {
     					if (tr.gameObject.name == "BallDirection") {
-    						hit.rigidbody.AddForce((tr.gameObject.transform.position - hit.transform.position) * 20);
+    						hit.rigidbody.AddForce((tr.position - hit.transform.position) * 20);
 							shot++;
 							shotGameObject.GetComponent<exSpriteFont>().text = shot.ToString();
 						}
